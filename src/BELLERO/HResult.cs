@@ -1,0 +1,9 @@
+namespace BELLERO {
+	public class HResult {
+		/// <summary>
+		/// HRESULT values stored as signed ints, hence unchecked.
+		/// </summary>
+		public const int E_INVALIDARG = unchecked((int)0x80070057);
+		public const int E_NOTIMPL = unchecked((int)0x80004001);
+	}
+}
