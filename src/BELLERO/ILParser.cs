@@ -162,7 +162,7 @@ namespace BELLERO {
 
 		// 指定パスをもつ基本フォルダを取得。null は見つからない場合
 		public static ItemIDList FindSpecialFolderByDisplayName(IntPtr hwnd, string name) {
-			var flags = SHCONTF.FOLDERS | SHCONTF.NONFOLDERS | SHCONTF.INCLUDESHIDDEN;
+			var flags = SHCONTF.FOLDERS | SHCONTF.NONFOLDERS | SHCONTF.INCLUDEHIDDEN;
 			using (var desktop = ShellFolder.GetDesktopFolder()) {
 				using (var enumIL = desktop.EnumObjects(hwnd, flags)) {
 					for (;;) {

@@ -6,12 +6,12 @@ using System.Collections.Generic;
 namespace BELLERO {
     //【ShellListTask-1】
     //【ShellListTask-2】
+    public enum SLT_CHECK {
+        NON_TARGET,
+        FILE,
+        FOLDER,
+    }
     public class ShellListTask : Task, IShellListTask {
-        public enum SLT_CHECK {
-            NON_TARGET,
-            FILE,
-            FOLDER,
-        }
         public delegate SLT_CHECK CheckHandler(BELLERO.ShellFolder shellFolder, BELLERO.ItemIDList idl);
         public CheckHandler Check;
         protected ItemIDList idl;

@@ -1,5 +1,6 @@
 namespace BELLERO {
-	public class HResult {
+	public class HR {
+		public const int S_OK = 0;
 		/// <summary>
 		/// HRESULT values stored as signed ints, hence unchecked.
 		/// </summary>

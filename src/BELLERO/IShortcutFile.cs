@@ -1,0 +1,9 @@
+namespace BELLERO
+{
+    /// <summary>
+    /// ショートカットファイルの印。
+    /// </summary>
+    public interface IShortcutFile
+    {
+    }
+}

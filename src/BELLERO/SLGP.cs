@@ -1,0 +1,10 @@
+namespace BELLERO
+{
+    /// <summary>
+    /// IShellLink.GetPath のフラグ。
+    /// </summary>
+    public enum SLGP : uint
+    {
+        UNCPRIORITY = 0x0002
+    }
+}
