@@ -15,7 +15,19 @@ public class ShellUtil
 	/// </summary>
 	public static void Open(Control parent, string path)
 	{
-		System.Diagnostics.Process.Start(path);
+		StartShell(path);
+	}
+
+	/// <summary>
+	/// Opens a file or URL with the shell's open verb. Mono on Linux does not hand a document to
+	/// the desktop's opener itself, so there it goes to xdg-open.
+	/// </summary>
+	static void StartShell(string path)
+	{
+		if (Environment.OSVersion.Platform == PlatformID.Unix)
+			Process.Start("xdg-open", "\"" + path + "\"");
+		else
+			Process.Start(path);
 	}
 
 	public static void Exec(string program, string args)
@@ -60,7 +72,7 @@ public class ShellUtil
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(url);
+				StartShell(url);
 			}
 			catch (Exception e)
 			{
@@ -81,7 +93,7 @@ public class ShellUtil
 			label.LinkVisited = true;
 			try
 			{
-				System.Diagnostics.Process.Start(url);
+				StartShell(url);
 			}
 			catch (Exception e)
 			{

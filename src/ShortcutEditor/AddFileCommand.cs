@@ -71,7 +71,7 @@ namespace ShortcutEditor
             {
                 // With Multiselect, FileName is the first selected file; all picks share one
                 // folder, so that folder becomes the next start.
-                Settings.Get.InitialPath = PathUtil.FolderPath(clDialog.FileName);
+                Settings.Get.InitialPath = PathUtil.FolderPath(ItemIDList.FromPath(clDialog.FileName).Path());
             }
 
             // ショートカットパース
@@ -82,8 +82,8 @@ namespace ShortcutEditor
             foreach (string file in files)
             {
                 // Files that do not parse as shortcuts return null and are dropped without a
-                // message.
-                ShortcutData sc = ShortcutData.FromPath(file);
+                // message. The path is taken through the shell, which gives it in the shell's form.
+                ShortcutData sc = ShortcutData.FromIdl(ItemIDList.FromPath(file));
                 if (sc != null)
                 {
                     scs.Add(sc);

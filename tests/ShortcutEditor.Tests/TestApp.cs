@@ -66,5 +66,29 @@ namespace ShortcutEditor.Tests
         {
             return hostPath.Replace('/', '\\');
         }
+    
+        /// <summary>
+        /// Writes a .lnk at hostPath with the program's own ShellLink.
+        /// </summary>
+        public static string MakeLink(string hostPath, string target, string workingDir = "")
+        {
+            using (var link = ShellLink.CreateInstance())
+            {
+                link.TargetPath = target;
+                link.WorkingDirectory = workingDir;
+                link.Save(Win(hostPath));
+            }
+            return Win(hostPath);
+        }
+
+        /// <summary>
+        /// A new empty file at hostPath; its program's path is returned.
+        /// </summary>
+        public static string MakeFile(string hostPath)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(hostPath));
+            File.WriteAllText(hostPath, "x");
+            return Win(hostPath);
+        }
     }
 }
