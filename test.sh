@@ -9,6 +9,7 @@ packages=$(dotnet nuget locals global-packages --list | sed 's/^[^:]*: *//')
 export LD_LIBRARY_PATH="$PWD/stubs/winshell/lib" MONO_IOMAP=all
 TMPDIR=$(mktemp -d)
 export TMPDIR
+chmod 755 "$TMPDIR"
 xvfb-run -a -s "-screen 0 1280x800x24" \
     mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
     tests/ShortcutEditor.Tests/bin/Release/net48/ShortcutEditor.Tests.dll -noshadow -xml test-results.xml "$@"

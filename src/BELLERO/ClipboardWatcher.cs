@@ -18,7 +18,9 @@ namespace BELLERO
 
 		public ClipboardWatcher()
 		{
-			CreateHandle(new CreateParams());
+			var cp = new CreateParams();
+			cp.Caption = "";
+			CreateHandle(cp);
 			AddClipboardFormatListener(Handle);
 		}
 

@@ -44,7 +44,7 @@ namespace ShortcutEditor.Tests
         }
 
         /// <summary>
-        /// The texts of the form's labels and text boxes, and FormError's exception.
+        /// The texts of the form's labels, text boxes and list views, and FormError's exception.
         /// </summary>
         public static string TextOf(Control control)
         {
@@ -53,6 +53,10 @@ namespace ShortcutEditor.Tests
             {
                 if ((c is Label || c is TextBox) && !string.IsNullOrEmpty(c.Text))
                     texts.Add(c.Text);
+                var list = c as ListView;
+                if (list != null)
+                    foreach (ListViewItem item in list.Items)
+                        texts.AddRange(item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
                 var inner = TextOf(c);
                 if (inner.Length > 0)
                     texts.Add(inner);
