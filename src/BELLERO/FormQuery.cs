@@ -11,7 +11,7 @@ namespace BELLERO
     {
         private PictureBox pictureBox;
         private Label label;
-        private FlowLayoutPanel panelButtons;
+        private System.Collections.Generic.List<Button> buttons = new System.Collections.Generic.List<Button>();
 
         public FormQuery()
         {
@@ -47,7 +47,8 @@ namespace BELLERO
             button.DialogResult = result;
             button.Size = new Size(88, 26);
             button.UseVisualStyleBackColor = true;
-            this.panelButtons.Controls.Add(button);
+            this.buttons.Add(button);
+            this.Controls.Add(button);
             if (accept)
             {
                 this.AcceptButton = button;
@@ -68,6 +69,7 @@ namespace BELLERO
             this.pictureBox.Image = icon.ToBitmap();
             this.label.Text = str;
             this.ShowInTaskbar = (owner == null);
+            Arrange();
 
             using (new ReferenceCounter(ModalCounter.Get))
             {
@@ -75,38 +77,51 @@ namespace BELLERO
             }
         }
 
+        /// <summary>
+        /// メッセージの大きさに合わせ、ボタンを右下に並べる。
+        /// </summary>
+        private void Arrange()
+        {
+            const int margin = 12;
+            Size text = this.label.GetPreferredSize(new Size(480, 0));
+            this.label.Size = new Size(Math.Max(text.Width, 200), Math.Max(text.Height, 32));
+            int buttonsWidth = 0;
+            foreach (var button in this.buttons)
+            {
+                buttonsWidth += button.Width + 6;
+            }
+            int width = Math.Max(this.label.Right + margin, buttonsWidth + 2 * margin);
+            int top = Math.Max(this.label.Bottom, this.pictureBox.Bottom) + margin;
+            this.ClientSize = new Size(width, top + 26 + margin);
+            int x = width - margin;
+            foreach (var button in this.buttons)
+            {
+                x -= button.Width;
+                button.Location = new Point(x, top);
+                x -= 6;
+            }
+        }
+
         private void InitializeComponent()
         {
             this.pictureBox = new PictureBox();
             this.label = new Label();
-            this.panelButtons = new FlowLayoutPanel();
             this.SuspendLayout();
 
             this.pictureBox.Location = new Point(12, 12);
             this.pictureBox.Size = new Size(32, 32);
             this.pictureBox.TabStop = false;
 
-            this.label.AutoSize = true;
             this.label.Location = new Point(56, 12);
-            this.label.MaximumSize = new Size(480, 0);
-            this.label.MinimumSize = new Size(200, 32);
+            this.label.TextAlign = ContentAlignment.MiddleLeft;
 
-            this.panelButtons.AutoSize = true;
-            this.panelButtons.Dock = DockStyle.Bottom;
-            this.panelButtons.FlowDirection = FlowDirection.RightToLeft;
-            this.panelButtons.Padding = new Padding(8);
-
-            this.AutoSize = true;
-            this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.AutoScaleMode = AutoScaleMode.Font;
             this.Controls.Add(this.label);
             this.Controls.Add(this.pictureBox);
-            this.Controls.Add(this.panelButtons);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FormQuery";
-            this.Padding = new Padding(0, 0, 12, 0);
             this.StartPosition = FormStartPosition.CenterParent;
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -111,6 +111,18 @@ namespace ShortcutEditor
             Close();
         }
 
+        /// <summary>
+        /// 削除できたフォルダーをツリーから除く。
+        /// </summary>
+        private void treeView_AfterDelete(object sender, TreeViewEventArgs e)
+        {
+            var path = ((ShellTreeNode)e.Node).GetAbsoluteIDList().Path();
+            if (!System.IO.Directory.Exists(path) && !System.IO.File.Exists(path))
+            {
+                e.Node.Remove();
+            }
+        }
+
         private void FormSelectFolder_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (WindowState == FormWindowState.Normal)
@@ -137,6 +149,7 @@ namespace ShortcutEditor
             this.treeView.Name = "treeView";
             this.treeView.AllowDrag = false;
             this.treeView.AfterSelect += (s, e) => UpdateCtrl();
+            this.treeView.AfterDelete += new TreeViewEventHandler(this.treeView_AfterDelete);
 
             this.checkBoxChildren.AutoSize = true;
             this.checkBoxChildren.Location = new Point(8, 10);

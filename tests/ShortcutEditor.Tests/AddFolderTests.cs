@@ -119,5 +119,40 @@ namespace ShortcutEditor.Tests
             Assert.Null(search.Err);
             Assert.Equal(new[] { "a", "b", "c", "h" }, search.Files.Select(d => (string)d.GetCol(1)).OrderBy(n => n));
         }
+    
+        [Fact]
+        public void RenamingAndDeletingAFolderInTheTreeChangeTheDisk()
+        {
+            TestApp.Start();
+            var root = MakeTree();
+            var dialog = new FormSelectFolder();
+            dialog.RootIDList = ItemIDList.CreateDesktop(IntPtr.Zero);
+            dialog.AddRoot = true;
+            dialog.SelectedIDList = ItemIDList.FromPath(TestApp.Win(Path.Combine(root, "sub")));
+            var tree = (ShellTreeView)dialog.Controls.Cast<Control>().First(c => c is ShellTreeView);
+            using (new Dialogs(f =>
+            {
+                var node = (ShellTreeNode)tree.SelectedNode;
+                if (node.Text == "sub")
+                {
+                    node.BeginEdit();
+                    var edit = tree.Controls.OfType<TextBox>().First();
+                    edit.Text = "renamed";
+                    node.EndEdit(false);
+                    return null;
+                }
+                if (node.Text == "renamed")
+                {
+                    var parent = node.Parent;
+                    tree.Delete();
+                    Assert.DoesNotContain(node, parent.Nodes.Cast<TreeNode>());
+                    return DialogResult.Cancel;
+                }
+                return null;
+            }))
+                dialog.ShowDialog(null);
+            Assert.False(Directory.Exists(Path.Combine(root, "sub")));
+            Assert.False(Directory.Exists(Path.Combine(root, "renamed")));
+        }
     }
 }
