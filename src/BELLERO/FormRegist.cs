@@ -81,7 +81,18 @@ namespace BELLERO
                 new FormError().ShowDialog(this, Properties.Resources.StringErrEmptyPassword);
                 return;
             }
-            if (!RegistManager.Get.SetPassword(password, this))
+            bool registered;
+            try
+            {
+                registered = RegistManager.Get.SetPassword(password, this);
+            }
+            catch (Exception ex)
+            {
+                // A password that is not a signature at all is refused the same way.
+                new FormError().ShowDialog(this, Properties.Resources.StringErrWrongPassword, ex);
+                return;
+            }
+            if (!registered)
             {
                 new FormError().ShowDialog(this, Properties.Resources.StringErrWrongPassword);
                 return;
