@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 stubs/winshell/build.sh
 dotnet build -c Release -nologo -v quiet tests/ShortcutEditor.Tests/ShortcutEditor.Tests.csproj
 packages=$(dotnet nuget locals global-packages --list | sed 's/^[^:]*: *//')
-export LD_LIBRARY_PATH="$PWD/stubs/winshell/lib" MONO_IOMAP=all
+export LD_LIBRARY_PATH="$PWD/stubs/winshell/lib" MONO_IOMAP=all PATH="$PWD/stubs/bin:$PATH"
 TMPDIR=$(mktemp -d)
 export TMPDIR
 chmod 755 "$TMPDIR"

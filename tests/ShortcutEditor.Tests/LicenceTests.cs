@@ -176,9 +176,7 @@ namespace ShortcutEditor.Tests
             var opener = Path.Combine(folder, "opener.sh");
             File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> " + record + "\n");
             System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
-            var path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("XDG_OPEN", opener);
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath("../../../../../stubs/bin") + ":" + path);
             try
             {
                 using (new Dialogs())
@@ -194,7 +192,6 @@ namespace ShortcutEditor.Tests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("PATH", path);
                 Environment.SetEnvironmentVariable("XDG_OPEN", null);
             }
         }

@@ -215,8 +215,6 @@ namespace ShortcutEditor.Tests
             File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> " + record + "\n");
             System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
             System.Environment.SetEnvironmentVariable("XDG_OPEN", opener);
-            var path = System.Environment.GetEnvironmentVariable("PATH");
-            System.Environment.SetEnvironmentVariable("PATH", Path.GetFullPath("../../../../../stubs/bin") + ":" + path);
             try
             {
                 using (var dialogs = new Dialogs())
@@ -234,7 +232,6 @@ namespace ShortcutEditor.Tests
             }
             finally
             {
-                System.Environment.SetEnvironmentVariable("PATH", path);
                 System.Environment.SetEnvironmentVariable("XDG_OPEN", null);
             }
         }
