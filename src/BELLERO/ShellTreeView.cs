@@ -1715,20 +1715,21 @@ namespace BELLERO
 		{
 			base.OnBeforeLabelEdit(e);
 
-			// Edit is cancelled by default and allowed only for items the shell can rename. The
-			// edit box then starts with the editing name, which may differ from the display text,
-			// for example when file extensions are hidden.
-			e.CancelEdit = true;
-
+			// Edit is allowed only for items the shell can rename. The edit box then starts with
+			// the editing name, which may differ from the display text, for example when file
+			// extensions are hidden. CancelEdit is set only where the edit is refused, because
+			// Mono's TreeView ends the edit as soon as it is set.
 			ShellTreeNode node = e.Node as ShellTreeNode;
 			if (node == null)
 			{
+				e.CancelEdit = true;
 				return;
 			}
 
 			ItemIDList idl = node.GetAbsoluteIDList();
 			if (idl == null)
 			{
+				e.CancelEdit = true;
 				return;
 			}
 
@@ -1736,6 +1737,7 @@ namespace BELLERO
 			idl.GetAttributesOf(ref sfgao);
 			if ((sfgao & SFGAO.CANRENAME) == 0)
 			{
+				e.CancelEdit = true;
 				return;
 			}
 
