@@ -137,6 +137,7 @@ namespace ShortcutEditor.Tests
                 {
                     node.BeginEdit();
                     var edit = tree.Controls.OfType<TextBox>().First();
+                    Assert.True(edit.Visible);
                     edit.Text = "renamed";
                     node.EndEdit(false);
                     return null;
