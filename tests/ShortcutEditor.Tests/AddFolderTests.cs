@@ -95,6 +95,7 @@ namespace ShortcutEditor.Tests
             var closed = Path.Combine(root, "closed");
             Directory.CreateDirectory(closed);
             TestApp.MakeLink(Path.Combine(closed, "z.lnk"), "");
+            System.Diagnostics.Process.Start("chmod", "-R go+rX " + Path.GetDirectoryName(root)).WaitForExit();
             System.Diagnostics.Process.Start("chmod", "000 " + closed).WaitForExit();
             var search = new FormSearchFolder();
             search.Idl = ItemIDList.FromPath(TestApp.Win(root));
