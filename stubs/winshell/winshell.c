@@ -222,13 +222,6 @@ EXPORT uint8_t *ILFindChild(const uint8_t *parent, uint8_t *child)
     }
 }
 
-EXPORT int ILIsParent(const uint8_t *parent, uint8_t *child, int immediate)
-{
-    uint8_t *rest = ILFindChild(parent, child);
-    if (!rest || rd16(rest) == 0) return 0;
-    return !immediate || rd16(rest + rd16(rest)) == 0;
-}
-
 /* A list of components (UTF-16 names). */
 typedef struct { WCHAR **names; size_t *lens; size_t count; } Parts;
 
@@ -834,29 +827,15 @@ static char *op_path(const WCHAR **next)
 EXPORT int SHFileOperationW(uint8_t *op)
 {
     uint32_t func = rd32(op + 8);
-    const WCHAR *from, *to;
+    const WCHAR *from;
     memcpy(&from, op + 16, sizeof(from));
-    memcpy(&to, op + 24, sizeof(to));
     int failed = 0;
     char *src;
     while ((src = op_path(&from)) != NULL) {
         if (func == 3) { /* FO_DELETE */
             failed |= remove_tree(src) != 0;
-        } else if (func == 1 || func == 4) { /* FO_MOVE, FO_RENAME */
-            char *dst = op_path(&to);
-            if (!dst) { free(src); return 1; }
-            struct stat st;
-            if (func == 1 && stat(dst, &st) == 0 && S_ISDIR(st.st_mode)) {
-                const char *base = strrchr(src, '/');
-                char *full = malloc(strlen(dst) + strlen(base) + 1);
-                sprintf(full, "%s%s", dst, base);
-                free(dst);
-                dst = full;
-            }
-            failed |= rename(src, dst) != 0;
-            free(dst);
         } else {
-            failed = 1; /* FO_COPY is not offered (WINAPI.md 4) */
+            failed = 1; /* only Delete is offered: no item reports CANCOPY or CANMOVE (WINAPI.md 4) */
         }
         free(src);
     }
@@ -1346,12 +1325,6 @@ EXPORT HRESULT CoCreateInstance(const GUID *clsid, void *outer, uint32_t ctx, co
     return hr;
 }
 
-EXPORT HRESULT CoInitializeEx(void *reserved, uint32_t flags) { (void)reserved; (void)flags; return S_OK; }
-EXPORT HRESULT CoInitialize(void *reserved) { (void)reserved; return S_OK; }
-EXPORT void CoUninitialize(void) {}
-EXPORT void *CoTaskMemAlloc(size_t n) { return malloc(n); }
-EXPORT void *CoTaskMemRealloc(void *p, size_t n) { return realloc(p, n); }
-EXPORT void CoTaskMemFree(void *p) { free(p); }
 
 /* ---------------------------------------------------------------- kernel32 */
 
