@@ -85,6 +85,7 @@ namespace ShortcutEditor
             this.Controls.Add(this.buttonYes);
             this.Controls.Add(this.buttonNo);
             this.Controls.Add(this.buttonCancel);
+            this.ActiveControl = this.buttonNo;
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;

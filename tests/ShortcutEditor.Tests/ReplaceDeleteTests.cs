@@ -146,17 +146,27 @@ namespace ShortcutEditor.Tests
         {
             using (var form = NewForm("\\t0", "\\t1", "\\t2", "\\t3"))
             {
-                System.Func<DialogResult, int[], int> delete = (answer, rows) =>
+                // No answer presses Enter (WM_KEYDOWN) on the focused control of each dialog.
+                System.Func<DialogResult?, int[], int> delete = (answer, rows) =>
                 {
                     form.DataGridView.ClearSelection();
                     foreach (var r in rows)
                         form.DataGridView.Rows[r].Selected = true;
-                    using (new Dialogs(f => answer))
+                    using (new Dialogs(f =>
+                    {
+                        if (answer == null)
+                        {
+                            var focused = f.ActiveControl ?? f;
+                            var enter = Message.Create(focused.Handle, 0x100, (System.IntPtr)Keys.Enter, System.IntPtr.Zero);
+                            focused.PreProcessMessage(ref enter);
+                        }
+                        return answer;
+                    }))
                         form.DeleteCommand.Do();
                     return form.Datas.Count;
                 };
                 Assert.Equal(4, delete(DialogResult.Cancel, new[] { 1 }));
-                Assert.Equal(3, delete(DialogResult.No, new[] { 1 }));
+                Assert.Equal(3, delete(null, new[] { 1 }));
                 Assert.True(File.Exists(Path.Combine(folder, "l1.lnk")));
                 Assert.Equal(2, delete(DialogResult.Yes, new[] { 0 }));
                 Assert.False(File.Exists(Path.Combine(folder, "l0.lnk")));
