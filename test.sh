@@ -8,7 +8,9 @@ dotnet build -c Release -nologo -v quiet tests/ShortcutEditor.Tests/ShortcutEdit
 packages=$(dotnet nuget locals global-packages --list | sed 's/^[^:]*: *//')
 export LD_LIBRARY_PATH="$PWD/stubs/winshell/lib" MONO_IOMAP=all PATH="$PWD/stubs/bin:$PATH"
 TMPDIR=$(mktemp -d)
-export TMPDIR
+# The folder tree's deletes go to a trash in that folder.
+XDG_DATA_HOME="$TMPDIR"
+export TMPDIR XDG_DATA_HOME
 chmod 755 "$TMPDIR"
 xvfb-run -a -s "-screen 0 1280x800x24" \
     mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \

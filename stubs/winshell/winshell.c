@@ -14,8 +14,10 @@
  * - Window handles are ignored; icons are blank libgdiplus bitmaps.
  */
 #define _GNU_SOURCE
+#include <ctype.h>
 #include <dirent.h>
 #include <errno.h>
+#include <fcntl.h>
 #include <pthread.h>
 #include <stddef.h>
 #include <stdint.h>
@@ -23,6 +25,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <sys/stat.h>
+#include <time.h>
 #include <unistd.h>
 #include <wctype.h>
 
@@ -810,6 +813,50 @@ static int remove_tree(const char *path)
     return unlink(path);
 }
 
+/* Creates the folder and its missing parents. */
+static void make_dirs(char *path)
+{
+    for (char *p = path + 1; *p; p++)
+        if (*p == '/') { *p = 0; mkdir(path, 0700); *p = '/'; }
+    mkdir(path, 0700);
+}
+
+/* Moves the item to this machine's trash, the freedesktop layout: $XDG_DATA_HOME (else
+ * ~/.local/share)/Trash/files/NAME, with info/NAME.trashinfo; NAME.2, NAME.3... when taken. */
+static int to_trash(const char *src)
+{
+    const char *data = getenv("XDG_DATA_HOME"), *home = getenv("HOME"), *name = strrchr(src, '/') + 1;
+    char trash[4096], dst[4500], info[4500], free_name[300];
+    if (data && *data) snprintf(trash, sizeof trash, "%s/Trash", data);
+    else snprintf(trash, sizeof trash, "%s/.local/share/Trash", home ? home : "");
+    snprintf(dst, sizeof dst, "%s/files", trash);
+    make_dirs(dst);
+    snprintf(info, sizeof info, "%s/info", trash);
+    make_dirs(info);
+    int fd = -1;
+    struct stat st;
+    for (int n = 1; fd < 0; n++) {
+        snprintf(free_name, sizeof free_name, n == 1 ? "%s" : "%s.%d", name, n);
+        snprintf(dst, sizeof dst, "%s/files/%s", trash, free_name);
+        snprintf(info, sizeof info, "%s/info/%s.trashinfo", trash, free_name);
+        if (lstat(dst, &st) == 0) continue;
+        fd = open(info, O_WRONLY | O_CREAT | O_EXCL, 0600);
+        if (fd < 0 && errno != EEXIST) return -1;
+    }
+    FILE *f = fdopen(fd, "w");
+    fputs("[Trash Info]\nPath=", f);
+    for (const unsigned char *c = (const unsigned char *)src; *c; c++)
+        if (isalnum(*c) || strchr("/-._~", *c)) fputc(*c, f); else fprintf(f, "%%%02X", *c);
+    char date[32];
+    time_t now = time(NULL);
+    strftime(date, sizeof date, "%Y-%m-%dT%H:%M:%S", localtime(&now));
+    fprintf(f, "\nDeletionDate=%s\n", date);
+    fclose(f);
+    if (rename(src, dst) == 0) return 0;
+    unlink(info);
+    return -1;
+}
+
 /* The host path of one entry of a double-NUL list; *next moves past it. */
 static char *op_path(const WCHAR **next)
 {
@@ -832,8 +879,8 @@ EXPORT int SHFileOperationW(uint8_t *op)
     int failed = 0;
     char *src;
     while ((src = op_path(&from)) != NULL) {
-        if (func == 3) { /* FO_DELETE */
-            failed |= remove_tree(src) != 0;
+        if (func == 3) { /* FO_DELETE; FOF_ALLOWUNDO (0x40) sends the item to the trash */
+            failed |= ((rd16(op + 32) & 0x40) ? to_trash(src) : remove_tree(src)) != 0;
         } else {
             failed = 1; /* only Delete is offered: no item reports CANCOPY or CANMOVE (WINAPI.md 4) */
         }
