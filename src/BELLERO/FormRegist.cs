@@ -81,18 +81,7 @@ namespace BELLERO
                 new FormError().ShowDialog(this, Properties.Resources.StringErrEmptyPassword);
                 return;
             }
-            bool registered;
-            try
-            {
-                registered = RegistManager.Get.SetPassword(password, this);
-            }
-            catch (Exception ex)
-            {
-                // A password that is not a signature at all is refused the same way.
-                new FormError().ShowDialog(this, Properties.Resources.StringErrWrongPassword, ex);
-                return;
-            }
-            if (!registered)
+            if (!RegistManager.Get.SetPassword(password, this))
             {
                 new FormError().ShowDialog(this, Properties.Resources.StringErrWrongPassword);
                 return;

@@ -114,7 +114,7 @@ namespace BELLERO
 			{
 				return false;
 			}
-			return RSA.VerifyHash(bytHash, "SHA1", bytPass);
+			return RSA.VerifyHash(bytHash, CryptoConfig.MapNameToOID("SHA1"), bytPass);
 		}
 
 		//--------

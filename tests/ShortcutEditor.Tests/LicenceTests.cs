@@ -56,6 +56,23 @@ namespace ShortcutEditor.Tests
         {
             WithPeriod(StartedAt(DateTime.UtcNow.AddDays(-1)), period =>
             {
+                // A stored password that is no signature: the start goes on, unregistered.
+                var stored = new RegistSettings();
+                stored.password = "QUJDREVGR0g=";
+                BaseSettings.SaveSettings(stored);
+                try
+                {
+                    using (var dialogs = new Dialogs())
+                    {
+                        Assert.True(RegistManager.Get.LoadSettings(null));
+                        Assert.Empty(dialogs.Seen);
+                    }
+                }
+                finally
+                {
+                    File.Delete(stored._Path);
+                }
+                Assert.False(RegistManager.Get.Registered);
                 Assert.True(ActivateManager_Member.Get.RegistOrSatisfyAppLevelOrPeriod);
                 string state = null;
                 var step = 0;
