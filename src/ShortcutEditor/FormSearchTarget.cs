@@ -63,10 +63,12 @@ namespace ShortcutEditor
 
         /// <summary>
         /// 見つかったファイルのパスから、各行を Found, FoundSame, NotFound に振り分ける。
-        /// 名前は大文字小文字を区別せずに比べ、最初に見つかったものを使う。
+        /// 名前もパスも大文字小文字を区別せずに比べる。今のリンク先が見つかったファイルの中に
+        /// あれば FoundSame (リンク先はそのまま)、なければ同じ名前で最初に見つかったものを使う。
         /// </summary>
         public void Sort(List<string> paths)
         {
+            var all = new HashSet<string>(paths, StringComparer.OrdinalIgnoreCase);
             var byName = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (var path in paths)
             {
@@ -83,7 +85,7 @@ namespace ShortcutEditor
                 {
                     NotFound.Add(data);
                 }
-                else if (string.Equals(PathUtil.CutLastSlash(data.Target), path, StringComparison.OrdinalIgnoreCase))
+                else if (all.Contains(PathUtil.CutLastSlash(data.Target)))
                 {
                     FoundSame.Add(data);
                 }
