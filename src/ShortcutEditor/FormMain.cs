@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
@@ -152,6 +153,32 @@ namespace ShortcutEditor {
 
             this.CopyErrorCommand = new CopyErrorCommand(this, view, datas);
             this.CopyErrorCcToolStripMenuItem.Click += this.CopyErrorCommand.Click;
+
+            // Mono の DataGridView は CellContextMenuStripNeeded, RowErrorTextNeeded,
+            // CellToolTipTextNeeded を上げないので、上げるイベントから同じハンドラーを呼びます
+            if (Environment.OSVersion.Platform == PlatformID.Unix) {
+                this.dataGridView.MouseUp += (s, e) => {
+                    var hit = dataGridView.HitTest(e.X, e.Y);
+                    if (e.Button != MouseButtons.Right || hit.Type == DataGridViewHitTestType.None) return;
+                    // Mono は今のセルの右クリックでも編集を始めるので、メニューの前に終えます
+                    dataGridView.EndEdit();
+                    var menu = new DataGridViewCellContextMenuStripNeededEventArgs(hit.ColumnIndex, hit.RowIndex);
+                    dataGridView_CellContextMenuStripNeeded(s, menu);
+                    if (menu.ContextMenuStrip != null) menu.ContextMenuStrip.Show(dataGridView, e.Location);
+                };
+                this.dataGridView.RowPrePaint += (s, e) => {
+                    var args = NewEventArgs<DataGridViewRowErrorTextNeededEventArgs>(e.RowIndex, null);
+                    dataGridView_RowErrorTextNeeded(s, args);
+                    dataGridView.Rows[e.RowIndex].ErrorText = args.ErrorText;
+                };
+                this.dataGridView.CellMouseEnter += (s, e) => {
+                    var args = NewEventArgs<DataGridViewCellToolTipTextNeededEventArgs>("", e.RowIndex, e.ColumnIndex);
+                    dataGridView_CellToolTipTextNeeded(s, args);
+                    // Mono の ToolTip は空の文字列でも枠を出すので、null で消します
+                    this.toolTip.SetToolTip(dataGridView, string.IsNullOrEmpty(args.ToolTipText) ? null : args.ToolTipText);
+                };
+                this.dataGridView.CellMouseLeave += (s, e) => this.toolTip.SetToolTip(dataGridView, null);
+            }
 
             // #RERBXT セルに表示するカラムのオブジェクトを追加
             dataGridView.Columns.AddRange(ShortcutData.CreateCols());
@@ -395,6 +422,11 @@ namespace ShortcutEditor {
             this.CopyErrorCcToolStripMenuItem.Enabled = this.CopyErrorCommand.Can();
             this.UndoCellCcToolStripMenuItem.Enabled = this.UndoCellCommand.Can();
             e.ContextMenuStrip = this.contextMenuStripCell;
+        }
+
+        // Mono: コンストラクターが internal のイベント引数を作ります (引数の順は Mono のもの)
+        private static T NewEventArgs<T>(params object[] values) {
+            return (T)Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.NonPublic, null, values, null);
         }
 
         private void dataGridView_CellToolTipTextNeeded(object sender, DataGridViewCellToolTipTextNeededEventArgs e) {

@@ -39,6 +39,25 @@ namespace ShortcutEditor.Tests
                 form.DataGridView[col, row].Selected = true;
         }
 
+        /// <summary>
+        /// A right click on the cell as the grid gets it from the mouse, then a click on the item
+        /// (a FormMain field) of the menu that it shows.
+        /// </summary>
+        static void RightClickMenu(FormMain form, int col, int row, string item)
+        {
+            var rect = form.DataGridView.GetCellDisplayRectangle(col, row, false);
+            var mouse = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 4, rect.Y + 4, 0);
+            foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(form.DataGridView, new object[] { mouse });
+            var menuItem = (ToolStripItem)typeof(FormMain).GetField(item,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+            Assert.True(menuItem.Owner.Visible);
+            Assert.True(menuItem.Enabled);
+            menuItem.PerformClick();
+            menuItem.Owner.Hide();
+        }
+
         [Fact]
         public void AddingLinksShowsOneRowEachAndCountsDuplicates()
         {
@@ -146,11 +165,18 @@ namespace ShortcutEditor.Tests
                 Assert.Contains("1 件の保存に失敗しました。", dialogs.Seen.Last());
                 Assert.NotNull(form.Datas[0].Err);
                 Assert.True(form.Datas[0].IsDirty);
+                form.DataGridView.Refresh();
+                Assert.Equal(form.Datas[0].Err.Message, form.DataGridView.Rows[0].ErrorText);
+                Assert.Equal("", form.DataGridView.Rows[1].ErrorText);
 
-                var menu = new DataGridViewCellContextMenuStripNeededEventArgs(1, 0);
-                form.CopyErrorCommand.CellContextMenuStripNeeded(form.DataGridView, menu);
-                form.CopyErrorCommand.Do();
+                RightClickMenu(form, 1, 0, "CopyErrorCcToolStripMenuItem");
                 Assert.Contains(form.Datas[0].Err.Message, Clipboard.GetText());
+
+                Select(form, 1, 0);
+                form.ReloadCommand.Do();
+                form.DataGridView.Refresh();
+                Assert.Null(form.Datas[0].Err);
+                Assert.Equal("", form.DataGridView.Rows[0].ErrorText);
             }
         }
 
@@ -220,11 +246,8 @@ namespace ShortcutEditor.Tests
                 using (var dialogs = new Dialogs())
                 using (var form = NewForm(dialogs, a))
                 {
-                    var menu = new DataGridViewCellContextMenuStripNeededEventArgs(1, 0);
-                    form.OpenCellCommand.CellContextMenuStripNeeded(form.DataGridView, menu);
-                    form.OpenCellCommand.Do();
-                    form.ExplorerCommand.CellContextMenuStripNeeded(form.DataGridView, menu);
-                    form.ExplorerCommand.Do();
+                    RightClickMenu(form, 1, 0, "OpenCcToolStripMenuItem");
+                    RightClickMenu(form, 1, 0, "ExplorerCcToolStripMenuItem");
                     for (int i = 0; i < 50 && (!File.Exists(record) || File.ReadAllLines(record).Length < 2); i++)
                         System.Threading.Thread.Sleep(100);
                     Assert.Equal(new[] { Path.Combine(folder, "a.lnk"), folder }, File.ReadAllLines(record));
