@@ -313,7 +313,7 @@ namespace BELLERO
         public static void DisplayVersionFromAssembly()
         {
             Version v = ReflectionUtil.AssemblyVersion();
-            displayVersion = string.Format("{0}. {1}. {2}. {3}", v.Major, v.Minor, v.Build, v.Revision);
+            displayVersion = string.Format("{0}.{1}.{2}.{3}", v.Major, v.Minor, v.Build, v.Revision);
         }
 
         /// <summary>

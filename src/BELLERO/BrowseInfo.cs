@@ -15,9 +15,9 @@ namespace BELLERO
         [MarshalAs(UnmanagedType.LPStr)] public string lpszTitle;
         public uint ulFlags;
         [MarshalAs(UnmanagedType.FunctionPtr)] public BrowseCallbackProc lpfn;
-        public int lParam;
+        public IntPtr lParam;
         public int iImage;
     }
 
-    public delegate int BrowseCallbackProc(IntPtr hwnd, uint uMsg, int lParam, int lpData);
+    public delegate int BrowseCallbackProc(IntPtr hwnd, uint uMsg, IntPtr lParam, IntPtr lpData);
 }

@@ -67,7 +67,7 @@ namespace BELLERO
 
             using (GlobalMemory memory = new GlobalMemory())
             {
-                memory.AllocUint(2);
+                memory.AllocUint((uint)effects);
 
                 FORMATETC format;
                 format.cfFormat = (short)cfFormat;

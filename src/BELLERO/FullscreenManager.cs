@@ -143,7 +143,9 @@ namespace BELLERO {
 		// ウインドウ設定を保存
 		public void StoreSettings(WindowSetting setting) {
 			// ウインドウ設定
-			setting.IsMaximized = form.WindowState == FormWindowState.Maximized;
+			// In full screen the form is normal, so the state from before full screen is saved.
+			setting.IsMaximized =
+				(IsFullscreen ? stateBeforeFullscreen : form.WindowState) == FormWindowState.Maximized;
 			setting.IsFullscreen = IsFullscreen;
 			setting.NormalBounds = NormalBounds;
 		}

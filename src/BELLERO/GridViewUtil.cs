@@ -92,6 +92,7 @@ namespace BELLERO {
 		public static void DrawBackground(DataGridViewCellPaintingEventArgs e) {
 			var backBrush = BackBrush(e);
 			e.Graphics.FillRectangle(backBrush, e.CellBounds);
+			backBrush.Dispose();
 			e.Paint(e.ClipBounds, DataGridViewPaintParts.Border | DataGridViewPaintParts.Focus);
 		}
 	}

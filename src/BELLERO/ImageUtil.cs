@@ -31,6 +31,7 @@ namespace BELLERO
 					0, 0, src.Width, src.Height,
 					GraphicsUnit.Pixel,
 					ia);
+				ia.Dispose();
 			}
 			return work;
 		}

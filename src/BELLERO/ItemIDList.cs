@@ -622,12 +622,9 @@ namespace BELLERO
 
 			try
 			{
-				// Hashes the full byte content, so lists that are byte-equal hash equally;
-				// ILIsEqual may also match lists whose bytes differ.
-				int size = (int)ShellApiIL.ILGetSize(pidl);
-				byte[] pidlData = new byte[size];
-				Marshal.Copy(pidl, pidlData, 0, size);
-				return BitConverter.ToInt32((new MD5CryptoServiceProvider()).ComputeHash(pidlData), 0);
+				// ILIsEqual also matches lists whose bytes differ, so the hash is taken from the
+				// path, which such lists share, and not from the bytes.
+				return StringComparer.OrdinalIgnoreCase.GetHashCode(PathPtr(pidl));
 			}
 			finally
 			{

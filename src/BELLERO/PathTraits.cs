@@ -122,6 +122,11 @@ namespace BELLERO
 			if (path[0] == slash && path[1] == slash)
 			{
 				m = path.IndexOf(slash, 2);
+				// The folder name after the host is part of a network root as well.
+				if (m >= 0)
+				{
+					m = path.IndexOf(slash, m + 1);
+				}
 				return m == n - 1 || m < 0;
 			}
 

@@ -22,6 +22,7 @@ namespace BELLERO
 		public int Progress;
 		public int ProgressMax = 1;
 		public string ProgressPath = "";
+		protected bool stopped;
 		public SearchFolderTask()
 		{
 		}
@@ -65,12 +66,13 @@ namespace BELLERO
 		public override bool ExecImpl()
 		{
 			Err = null;
+			stopped = false;
 			var folders = new List<ItemIDList>();
 			folders.Add(Idl);
 			// The root is walked at level 0, so the progress counters are driven by its direct
 			// subfolders at level 1.
 			var res = ExecCore(folders, Recursive, 0);
-			if (res && Err != null) {
+			if (res && Err == null) {
 				Progress = ProgressMax;
 			}
 			ProgressPath = "";
@@ -125,7 +127,8 @@ namespace BELLERO
 							}
 							if (OnNewItem(folder, folder2, true)) {
 								// A true result from OnNewItem stops the whole walk as success,
-								// including the recursive levels above it.
+								// including the recursive levels above it, which see stopped.
+								stopped = true;
 								return true;
 							}
 						}
@@ -136,6 +139,7 @@ namespace BELLERO
 								return false;
 							}
 							if (OnNewItem(folder, file, false)) {
+								stopped = true;
 								return true;
 							}
 						}
@@ -149,6 +153,9 @@ namespace BELLERO
 
 							if (!ExecCore(folders2, recursive, level + 1)) {
 								return false;
+							}
+							if (stopped) {
+								return true;
 							}
 						}
 					}

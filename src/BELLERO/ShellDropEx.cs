@@ -73,7 +73,7 @@ namespace BELLERO
 				var screen = new Point(e.X, e.Y);
 				var client = control.PointToClient(screen);
 				// The menu works asynchronously. Its click handlers finish the drop, and Cleanup
-				// runs only after a menu item is chosen.
+				// runs after a menu item is chosen, or when the menu closes without one.
 				hereMenu.Show(control, client);
 				return;
 			} else {
@@ -164,6 +164,12 @@ namespace BELLERO
 			ProcessDrop(DragDropEffects.None);
 		}
 
+		void HereMenu_Closed(object sender, ToolStripDropDownClosedEventArgs e)
+		{
+			if (e.CloseReason != ToolStripDropDownCloseReason.ItemClicked)
+				Cleanup();
+		}
+
 		void InitializeComponent()
 		{
 			this.hereMenu = new ContextMenuStrip();
@@ -184,6 +190,7 @@ namespace BELLERO
 				this.CancelHereMenuItem});
 			this.hereMenu.Name = "hereMenu";
 			this.hereMenu.Size = new Size(202, 120);
+			this.hereMenu.Closed += new ToolStripDropDownClosedEventHandler(this.HereMenu_Closed);
 			//
 			// MoveHereMenuItem
 			//

@@ -225,6 +225,7 @@ namespace BELLERO {
             GetUIObjectOf(hwnd, pidl, ShellGUIDs.IID_IDropTarget, out ptr);
             IDropTarget idt = (IDropTarget)Marshal.GetTypedObjectForIUnknown(
                 ptr, typeof(IDropTarget));
+            Marshal.Release(ptr);
             if (idt == null)
                 return null;
             return new DropTarget(idt);
@@ -236,6 +237,7 @@ namespace BELLERO {
             System.Runtime.InteropServices.ComTypes.IDataObject idto =
                 (System.Runtime.InteropServices.ComTypes.IDataObject)
                 Marshal.GetTypedObjectForIUnknown(ptr, typeof(System.Runtime.InteropServices.ComTypes.IDataObject));
+            Marshal.Release(ptr);
             if (idto == null)
                 return null;
             return new DataObject(idto);
@@ -247,6 +249,7 @@ namespace BELLERO {
             System.Runtime.InteropServices.ComTypes.IDataObject idto =
                 (System.Runtime.InteropServices.ComTypes.IDataObject)
                 Marshal.GetTypedObjectForIUnknown(ptr, typeof(System.Runtime.InteropServices.ComTypes.IDataObject));
+            Marshal.Release(ptr);
             if (idto == null)
                 return null;
             return new DataObject(idto);
@@ -255,7 +258,8 @@ namespace BELLERO {
         //【EnumObjects-1】
         public EnumIDList EnumObjects(IntPtr hwnd, SHCONTF flags) {
             IEnumIDList eidl;
-            // Only S_OK is accepted. Any other result, S_FALSE included, throws.
+            // Failure codes throw. S_FALSE, an empty folder with no enumerator, gives a wrapper
+            // whose Next returns null at once.
             int hr = p.EnumObjects(hwnd, (int)flags, out eidl);
             if (hr != HR.S_OK)
                 Marshal.ThrowExceptionForHR(hr);

@@ -1914,11 +1914,11 @@ namespace BELLERO
 			}
 			else
 			{
-				// The hilight is removed but the field still holds the node, so entering the same
-				// node again returns early without re-hiliting it.
+				// The field is cleared with the hilight, so entering the same node again hilites it.
 				if (dropHilight != null)
 				{
 					TreeViewUtil.SetItemDropHilite(dropHilight, false);
+					dropHilight = null;
 				}
 			}
 		}

@@ -17,6 +17,7 @@ namespace BELLERO
 			foreach (var r in regions)
 			{
 				var rc = r.GetBounds(g);
+				r.Dispose();
 				var top = rc.Bottom;
 				rc.Y = top;
 				rc.Height = bottom - top;

@@ -92,7 +92,7 @@ namespace BELLERO
 			lock (thisLock)
 			{
 				foreach (var task in tasks) Tasks.Enqueue(task);
-				TotalCount = Tasks.Count;
+				TotalCount = FinishedCount + ActiveTasks.Count + Tasks.Count;
 			}
 		}
 		/// <summary>
@@ -103,7 +103,7 @@ namespace BELLERO
 			lock (thisLock)
 			{
 				Tasks = tasks;
-				TotalCount = Tasks.Count;
+				TotalCount = FinishedCount + ActiveTasks.Count + Tasks.Count;
 			}
 		}
 		public void AddTask(T task)
@@ -111,7 +111,7 @@ namespace BELLERO
 			lock (thisLock)
 			{
 				Tasks.Enqueue(task);
-				TotalCount = Tasks.Count;
+				TotalCount = FinishedCount + ActiveTasks.Count + Tasks.Count;
 			}
 		}
 		public void Clear()
