@@ -31,7 +31,7 @@ namespace ShortcutEditor
                 return;
             }
 
-            FormSelectFolder clFormSelectFolder = new FormSelectFolder();
+            using FormSelectFolder clFormSelectFolder = new FormSelectFolder();
             // Rooting at the desktop lets any shell folder, including virtual ones, be picked.
             clFormSelectFolder.RootIDList = ItemIDList.CreateDesktop(parent.Handle);
 
@@ -74,7 +74,7 @@ namespace ShortcutEditor
             }
 
             // 検索ダイアログでキャンセルされても除外できるようにしない
-            FormSearchFolder clFormSearchFolder = new FormSearchFolder();
+            using FormSearchFolder clFormSearchFolder = new FormSearchFolder();
             
             clFormSearchFolder.Idl = clFormSelectFolder.SelectedIDList;
             clFormSearchFolder.Recursive = clFormSelectFolder.AddChildren;

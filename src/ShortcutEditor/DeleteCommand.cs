@@ -46,7 +46,7 @@ namespace ShortcutEditor
                     selectedCount);
 
             // 確認ダイアログを表示
-            FormDelete clForm = new FormDelete();
+            using FormDelete clForm = new FormDelete();
             clForm.Message = strMessage;
             DialogResult dlgResult = clForm.ShowDialog(parent);
             if (dlgResult == DialogResult.Cancel )

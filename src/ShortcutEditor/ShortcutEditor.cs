@@ -64,8 +64,8 @@ namespace ShortcutEditor {
                 this.err = ex;
                 this.folderPath = "";
             }
-            // If FolderPath threw, filename may be unset here and this line throws out of
-            // FromPathImpl.
+            // FolderPath sets filename before anything in it can throw, so filename is set here
+            // even when it threw.
             this.fname.SetBoth(this.filename.Name);
             string target, targetEntry, workingDir;
             LoadImpl(out target, out targetEntry, out workingDir, path);
@@ -92,8 +92,8 @@ namespace ShortcutEditor {
             FromPathImpl(path);
         }
         /// <summary>
-        /// Each StringForEdit is cloned so that edits on the copy leave the source alone; filename
-        /// is shared by reference, and state is not copied, so the clone starts as Undefined.
+        /// Each StringForEdit and the filename are copied so that edits on the copy leave the
+        /// source alone; state is not copied, so the clone starts as Undefined.
         /// </summary>
         public ShortcutData Clone() {
             var data = new ShortcutData();
@@ -101,7 +101,7 @@ namespace ShortcutEditor {
             data.Index = this.Index;
             data.originalPath = this.originalPath;
             data.folderPath = this.folderPath;
-            data.filename = this.filename;
+            data.filename = new Filename(this.filename.ToString());
             data.fname = this.fname.Clone();
             data.target = this.target.Clone();
             data.targetEntry = this.targetEntry.Clone();
@@ -442,6 +442,8 @@ namespace ShortcutEditor {
             format.FormatFlags = StringFormatFlags.NoWrap;
             RectangleF rcF = e.CellBounds;
             decorator.Draw(e.Graphics, value, diff, e.CellStyle.Font, rcF, format);
+            format.Dispose();
+            decorator.TextBrush.Dispose();
             e.Handled = true;
         }
         public bool CanUndoOriginal(int col) {

@@ -46,7 +46,8 @@ namespace ShortcutEditor
             int userLen = usersFolder.Length;
 
             string parsingName = shellFolder.GetDisplayNameOf(idl, SHGDN.FORPARSING);
-            if (parsingName.Substring(0, userLen) != usersFolder)
+            // A path too short to hold a user's folder and "\Searches" is not one of them.
+            if (parsingName.Length < userLen + 9 || parsingName.Substring(0, userLen) != usersFolder)
                 return false;
 
             // The 9 characters dropped equal the length of "\Searches", leaving the part between
