@@ -22,7 +22,6 @@ namespace BELLERO {
             ComUtil.Release(ref this.p);
         }
 
-        //【CompareIDs-1】
         public int CompareIDs(ItemIDList idl1, ItemIDList idl2) {
             // Both lists stay pinned until the native call returns, so their pointers cannot move
             // while the shell reads them.
@@ -67,7 +66,6 @@ namespace BELLERO {
                 return code;    // 0のはず。
         }
 
-        //【ParseDisplayName-1】
         public ItemIDList ParseDisplayName(IntPtr hwnd, string name, ref SFGAO flags) {
             uint eaten = 0;
             IntPtr ptr;
@@ -121,7 +119,6 @@ namespace BELLERO {
             return null;
         }
 
-        //【GetAttributesOf-1】
         public void GetAttributesOf(ItemIDList idlRelative, ref SFGAO flags) {
             idlRelative.Pin();
             try {
@@ -139,7 +136,6 @@ namespace BELLERO {
                 Marshal.ThrowExceptionForHR(hr);
         }
 
-        //【GetDisplayNameOf-1】
         public string GetDisplayNameOf(ItemIDList idlRelative) {
             idlRelative.Pin();
             try {
@@ -178,7 +174,6 @@ namespace BELLERO {
             return ShellApi.StrRetToString(strret, pidlRelative);
         }
 
-        //【SetNameOf-1】
         public void SetNameOf(IntPtr hwnd, IntPtr pidlRelative, string newName, out ItemIDList idlNew) {
             // These flags give the editable name relative to this folder, which is the form
             // SetNameOf expects by default.
@@ -193,7 +188,6 @@ namespace BELLERO {
             idlNew = ItemIDList.FromPtr(ptr);
         }
 
-        //【GetUIObjectOf-1】
         public void GetUIObjectOf(IntPtr hwnd, List<ItemIDList> idls, Guid riid, out IntPtr ptr) {
             foreach (ItemIDList idl in idls)
                 idl.Pin();
@@ -255,7 +249,6 @@ namespace BELLERO {
             return new DataObject(idto);
         }
 
-        //【EnumObjects-1】
         public EnumIDList EnumObjects(IntPtr hwnd, SHCONTF flags) {
             IEnumIDList eidl;
             // Failure codes throw. S_FALSE, an empty folder with no enumerator, gives a wrapper
@@ -266,7 +259,6 @@ namespace BELLERO {
             return new EnumIDList(eidl);
         }
 
-        //【BindToObject-1】
         public ShellFolder BindToObject(ItemIDList idlRelative) {
             idlRelative.Pin();
             try {
@@ -284,7 +276,6 @@ namespace BELLERO {
             return new ShellFolder(sf);
         }
 
-        //【SHGetDesktopFolder-1】
         public static ShellFolder GetDesktopFolder() {
             IShellFolder sf;
             int hr = ShellApi.SHGetDesktopFolder(out sf);
@@ -293,7 +284,6 @@ namespace BELLERO {
             return new ShellFolder(sf);
         }
 
-        //【SHBindToParent-1】
         public static ShellFolder FromIDList(ItemIDList idl) {
             idl.Pin();
             try {

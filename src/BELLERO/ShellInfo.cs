@@ -5,7 +5,6 @@ namespace BELLERO {
     /* ファイルごとの情報を得  
      */
     class ShellInfo {
-        //【IDO_SHGIOI-1】
         public enum IDO_SHGIOI : uint {
             SHARE = 0xfffffff,
             LINK = 0xffffffe,

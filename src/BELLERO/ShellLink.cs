@@ -57,7 +57,6 @@ namespace BELLERO {
             }
         }
 
-        //【Resolve-1】
         public void Resolve(IntPtr hWnd, SLR flags, int timeoutMilliseconds) {
             CheckDisposed();
             // The timeout is applied only together with NO_UI. Only the low 16 bits survive the
@@ -84,7 +83,6 @@ namespace BELLERO {
             set { SetTargetPath(value); }
         }
 
-        //【IDList-1】
         public ItemIDList IDList {
             get { return GetIDList(); }
             set {
@@ -171,7 +169,6 @@ namespace BELLERO {
             return target;
         }
 
-        //【ExtractEntry-1】
         protected static string ExtractEntry(string target, List<string> entries) {
             string path = target;
             PathUtil.CutLastSlash(ref path);    // パスが継続している状態で書庫パスを探す。
@@ -193,7 +190,6 @@ namespace BELLERO {
             return target;
         }
 
-        //【SetTargetPath-1】
         public void SetTargetPath(string target) {
             CheckDisposed();
             FixTargetPath(ref target, true);
@@ -214,7 +210,6 @@ namespace BELLERO {
             }
         }
 
-        //【GetWorkingDirectory-1】
         public string GetWorkingDirectory() {
             CheckDisposed();
             StringBuilder wd = CreatePathStringBuffer();
@@ -222,7 +217,6 @@ namespace BELLERO {
             return wd.ToString();
         }
 
-        //【SetWorkingDirectory-1】
         public void SetWorkingDirectory(string dir) {
             CheckDisposed();
             p.SetWorkingDirectory(dir);
@@ -233,7 +227,6 @@ namespace BELLERO {
             set { SetWorkingDirectory(value); }
         }
 
-        //【GetIDList-1】
         public ItemIDList GetIDList() {
             IntPtr pidl;
             p.GetIDList(out pidl);
@@ -256,8 +249,6 @@ namespace BELLERO {
             return new ShellLink(linkObj);
         }
 
-        //【TargetFromPath-1】
-        //【TargetFromPath-2】
         public static string TargetFromPath(IntPtr hWnd, string path, out string entryPath, ExtList archiveExts) {
             // The link object is released as soon as the target has been read.
             using (ShellLink sl = ShellLink.CreateInstance()) {
@@ -322,7 +313,6 @@ namespace BELLERO {
             }
         }
 
-        //【IsLinkPath-1】
         public static bool IsLinkPath(string path) {
             if (string.IsNullOrEmpty(path))
                 return false;

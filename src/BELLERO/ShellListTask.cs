@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 
 namespace BELLERO {
-    //【ShellListTask-1】
-    //【ShellListTask-2】
     public enum SLT_CHECK {
         NON_TARGET,
         FILE,
@@ -33,7 +31,6 @@ namespace BELLERO {
             get { return files.Count + folders.Count; }
         }
 
-        //【CheckDefault-1】
         public static SLT_CHECK CheckDefault(ShellFolder shellFolder, ItemIDList idl) {
             // A file-system ancestor counts as a folder even if it is also a file-system item.
             // Items that are neither are skipped.
@@ -64,7 +61,6 @@ namespace BELLERO {
             }
         }
 
-        //【ExecImpl-1】
         public override bool ExecImpl() {
             files = new List<ItemIDList>();
             folders = new List<ItemIDList>();
