@@ -45,7 +45,7 @@ namespace BELLERO
                 {
                     Marshal.ThrowExceptionForHR(hr);
                 }
-                if (hr != ShellUtil.S_OK)
+                if (hr != HR.S_OK)
                 {
                     return null;
                 }

@@ -116,7 +116,7 @@ namespace BELLERO
 
 			var res = ShellApi.StrRetToBuf(pstr, pidl, sb, (UInt32)sb.Capacity);
 
-			if (res != 0) {
+			if (res != HR.S_OK) {
 				Marshal.ThrowExceptionForHR(res);
 			}
 			return sb.ToString();

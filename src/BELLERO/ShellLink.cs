@@ -295,13 +295,13 @@ namespace BELLERO {
             // A disposed object is reported as E_INVALIDARG, which surfaces as an
             // ArgumentException.
             if(p == null)
-                Marshal.ThrowExceptionForHR(unchecked((int)0x80070057));    // E_INVALIDARG
+                Marshal.ThrowExceptionForHR(HR.E_INVALIDARG);
         }
 
         protected static StringBuilder CreatePathStringBuffer() {
-            // Both capacity and maximum capacity are 260, so the buffer cannot grow past 260
-            // characters.
-            return new StringBuilder(260, 260);
+            // Both capacity and maximum capacity are MAX_PATH, so the buffer cannot grow past
+            // MAX_PATH characters.
+            return new StringBuilder(ShellApi.MAX_PATH, ShellApi.MAX_PATH);
         }
 
         protected IPersistFile PersistFile {

@@ -8,8 +8,6 @@ namespace BELLERO
 {
 public class ShellUtil
 {
-	public const int S_OK = HR.S_OK;
-
 	/// <summary>
 	/// The parent argument is not used; Process.Start throws if the path cannot be opened.
 	/// </summary>
