@@ -33,8 +33,7 @@ namespace BELLERO
 		public static Version AssemblyVersion()
 		{
 			var asm = Assembly.GetExecutingAssembly();
-			var ver = asm.GetName().Version;
-			return ver;
+			return asm.GetName().Version;
 		}
 
 		//------------------------

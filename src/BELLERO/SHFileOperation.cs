@@ -365,10 +365,10 @@ public class SHFileOperatorEx : SHFileOperator
 			Marshal.ThrowExceptionForHR(E_INVALIDARG);
 		}
 
-		List<string> ex7 = new List<string>();
+		List<string> errPathes = new List<string>();
 		// Matches a trailing " (n)" such as "Foo (3)", which is the suffix this code adds to avoid
 		// name clashes.
-		Regex pat7 = new Regex(@" \(\d*\)$", RegexOptions.Compiled);
+		Regex numberSuffix = new Regex(@" \(\d*\)$", RegexOptions.Compiled);
 
 		this.outputPathes = new List<string>();
 
@@ -377,17 +377,17 @@ public class SHFileOperatorEx : SHFileOperator
 		{
 			try
 			{
-				CreateLink(path, pat7);
+				CreateLink(path, numberSuffix);
 			}
 			catch
 			{
-				ex7.Add(path);
+				errPathes.Add(path);
 			}
 		}
 
-		if (ex7.Count > 0)
+		if (errPathes.Count > 0)
 		{
-			SHFileOperationException e = new SHFileOperationException(Properties.Resources.StringErrSHLink, 1, ex7);
+			SHFileOperationException e = new SHFileOperationException(Properties.Resources.StringErrSHLink, 1, errPathes);
 			if ((Flags & FOF.NOERRORUI) == 0)
 			{
 				new FormError().ShowDialog(this, "", e);

@@ -354,10 +354,10 @@ namespace BELLERO
 			var f = (Flags)BitUtil.Set((uint)flags, (uint)mask, value);
 
 			// Returns true when the mask left the flags unchanged, not when they changed.
-			bool flag = f == flags;
+			bool unchanged = f == flags;
 			flags = f;
 
-			return flag;
+			return unchanged;
 		}
 		#endregion
 

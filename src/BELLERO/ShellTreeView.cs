@@ -1884,9 +1884,7 @@ namespace BELLERO
 
 		protected object HitTestItem(Point pt)
 		{
-			Point pt2 = PointToClient(pt);
-			TreeNode node = GetNodeAt(pt2);
-			return (object)node;
+			return GetNodeAt(PointToClient(pt));
 		}
 		
 		protected object GetDropHilightItem()

@@ -42,14 +42,14 @@ public class ShellTreeViewThreadPool : ThreadPool<ShellListTask>
 	}
 
 	[Conditional("START_LOG")]
-	private void StartLog(Queue<ShellListTask> tasks0, Queue<ShellListTask> tasks1)
+	private void StartLog(Queue<ShellListTask> invalidTasks, Queue<ShellListTask> cacheTasks)
 	{
 		Log.Puts(this.viewName + ": Start {");
-		foreach (ShellListTask i in tasks0)
+		foreach (ShellListTask i in invalidTasks)
 		{
 			Log.Puts("  0: " + i.Idl.PathForDebug());
 		}
-		foreach (ShellListTask i in tasks1)
+		foreach (ShellListTask i in cacheTasks)
 		{
 			Log.Puts("  1: " + i.Idl.PathForDebug());
 		}
@@ -112,15 +112,15 @@ public class ShellTreeViewThreadPool : ThreadPool<ShellListTask>
 	/// Invalid nodes go to the first queue and nodes needing only a cache fill go to the second, so
 	/// stale folders are listed first. Children are visited only under expanded nodes.
 	/// </summary>
-	void PushTasks(ShellTreeNode node, Queue<ShellListTask> tasks0, Queue<ShellListTask> tasks1)
+	void PushTasks(ShellTreeNode node, Queue<ShellListTask> invalidTasks, Queue<ShellListTask> cacheTasks)
 	{
 		if (node.IsInvalid)
 		{
-			tasks0.Enqueue(CreateTask(node));
+			invalidTasks.Enqueue(CreateTask(node));
 		}
 		else if (node.NeedCache)
 		{
-			tasks1.Enqueue(CreateTask(node));
+			cacheTasks.Enqueue(CreateTask(node));
 		}
 		if (!node.IsExpanded)
 		{
@@ -128,15 +128,15 @@ public class ShellTreeViewThreadPool : ThreadPool<ShellListTask>
 		}
 		foreach (ShellTreeNode i in node.Nodes)
 		{
-			PushTasks(i, tasks0, tasks1);
+			PushTasks(i, invalidTasks, cacheTasks);
 		}
 	}
 
-	void PushTasks(TreeNodeCollection nodes, Queue<ShellListTask> tasks0, Queue<ShellListTask> tasks1)
+	void PushTasks(TreeNodeCollection nodes, Queue<ShellListTask> invalidTasks, Queue<ShellListTask> cacheTasks)
 	{
 		foreach (ShellTreeNode i in nodes)
 		{
-			PushTasks(i, tasks0, tasks1);
+			PushTasks(i, invalidTasks, cacheTasks);
 		}
 	}
 
@@ -160,24 +160,24 @@ public class ShellTreeViewThreadPool : ThreadPool<ShellListTask>
 		ClearTasks(view);
 		this.viewName = view.Name;
 
-		Queue<ShellListTask> tasks0 = new Queue<ShellListTask>();
-		Queue<ShellListTask> tasks1 = new Queue<ShellListTask>();
+		Queue<ShellListTask> invalidTasks = new Queue<ShellListTask>();
+		Queue<ShellListTask> cacheTasks = new Queue<ShellListTask>();
 		if (view.HiddenRoot != null)
 		{
-			PushTasks(view.HiddenRoot, tasks0, tasks1);
+			PushTasks(view.HiddenRoot, invalidTasks, cacheTasks);
 		}
-		PushTasks(view.Nodes, tasks0, tasks1);
+		PushTasks(view.Nodes, invalidTasks, cacheTasks);
 
 		// With no invalid node to reload there is nothing to scroll to, so automatic EnsureVisible
 		// is turned off.
-		if (tasks0.Count == 0)
+		if (invalidTasks.Count == 0)
 		{
 			view.AutoEnsureVisible = false;
 		}
 
 		// Queue order sets priority: every invalid node is added before any cache-only node.
-		this.AddTasks(tasks0);
-		this.AddTasks(tasks1);
+		this.AddTasks(invalidTasks);
+		this.AddTasks(cacheTasks);
 
 		Start();
 	}

@@ -109,8 +109,7 @@ namespace ShortcutEditor
                     // A null owner handle is passed because no window exists when defaults are
                     // read.
                     ItemIDList idl = ItemIDList.CreateSpecialFolder(IntPtr.Zero, CSIDL.STARTMENU);
-                    string path = ILParser.ToString(idl);
-                    return path;
+                    return ILParser.ToString(idl);
                 }
                 catch (Exception err)
                 {
@@ -133,8 +132,7 @@ namespace ShortcutEditor
                 {
                     // Same fallback as InitialPath, using the Documents folder.
                     ItemIDList idl = ItemIDList.CreateSpecialFolder(IntPtr.Zero, CSIDL.PERSONAL);
-                    string path = ILParser.ToString(idl);
-                    return path;
+                    return ILParser.ToString(idl);
                 }
                 catch (Exception err)
                 {

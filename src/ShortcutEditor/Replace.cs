@@ -62,6 +62,4 @@ namespace ShortcutEditor
 
         #endregion Methods - operators
     }
-
-    public class _ReplaceSetting { }
 }
