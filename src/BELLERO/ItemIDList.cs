@@ -145,7 +145,7 @@ namespace BELLERO
 			// On input sfgao is the attribute mask to query; on return it holds the attributes
 			// found.
 			SFGAO mask = sfgao;
-			SFGAO sfgaoOut = new SFGAO();
+			SFGAO sfgaoOut;
 
 			int hresult = ShellApi.SHParseDisplayName(path, IntPtr.Zero, out idlOut, mask, out sfgaoOut);
 			// A failing HRESULT throws; a missing path typically surfaces as
@@ -706,7 +706,7 @@ namespace BELLERO
 			try
 			{
 				// Remove los ID without clone.
-				if (ShellApiIL.ILRemoveLastID(clone) == false)
+				if (!ShellApiIL.ILRemoveLastID(clone))
 				{
 					// Failed, free memory.
 					ShellApiIL.ILFree(clone);

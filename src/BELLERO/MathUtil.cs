@@ -10,7 +10,7 @@ namespace BELLERO
 			{
 				// A negative exponent uses the double result truncated toward zero, e.g. Pow(2,-1)
 				// gives 0.
-				return (int)Math.Pow((double)x, (double)y);
+				return (int)Math.Pow(x, y);
 			}
 
 			int result = 1;

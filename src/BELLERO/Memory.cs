@@ -22,9 +22,9 @@ namespace BELLERO
 		{
 			return
 				((((uint)Marshal.ReadByte(ptr, 3) << 8
-				 | (uint)Marshal.ReadByte(ptr, 2)) << 8
-				 | (uint)Marshal.ReadByte(ptr, 1)) << 8
-				 | (uint)Marshal.ReadByte(ptr, 0));
+				 | Marshal.ReadByte(ptr, 2)) << 8
+				 | Marshal.ReadByte(ptr, 1)) << 8
+				 | Marshal.ReadByte(ptr, 0));
 		}
 	}
 }

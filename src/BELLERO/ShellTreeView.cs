@@ -921,7 +921,7 @@ namespace BELLERO
 				ShellFolder next = null;
 				try
 				{
-					next = current.BindToObject(child.IDList) as ShellFolder;
+					next = current.BindToObject(child.IDList);
 				}
 				catch
 				{

@@ -41,11 +41,11 @@ namespace ShortcutEditor
             // 最後に使ったフォルダーを使用する
             try
             {
-                bool isDefault;
+                bool lastSlash;
                 Exception err;
                 // A bad or missing stored path leaves err set and the dialog opens at its own
                 // default folder; any throw here is swallowed for the same reason.
-                ItemIDList idl = ILParser.FromString(Settings.Get.InitialPath, parent.Handle, out isDefault, out err);
+                ItemIDList idl = ILParser.FromString(Settings.Get.InitialPath, parent.Handle, out lastSlash, out err);
                 if (err == null)
                 {
                     string initialDir = idl.Path();

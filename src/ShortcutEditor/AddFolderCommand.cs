@@ -43,10 +43,10 @@ namespace ShortcutEditor
             clFormSelectFolder.MaxLevel = Settings.Get.AddLevel;
 
             // 初期選択ノード
-            bool isDefault;
+            bool lastSlash;
             Exception err;
             // If the stored path does not resolve, the tree keeps its own default selection.
-            ItemIDList idl = ILParser.FromString(Settings.Get.InitialPath, parent.Handle, out isDefault, out err);
+            ItemIDList idl = ILParser.FromString(Settings.Get.InitialPath, parent.Handle, out lastSlash, out err);
             if (err == null)
             {
                 clFormSelectFolder.SelectedIDList = idl;

@@ -37,7 +37,6 @@ namespace ShortcutEditor
             else if (eMenu != null)
             {
                 row = eMenu.RowIndex;
-                int col = eMenu.ColumnIndex;
             }
             else
                 return;

@@ -28,11 +28,11 @@ namespace ShortcutEditor
             f.AddChildren = Settings.Get.SearchChildren;
             f.MaxLevel = Settings.Get.SearchLevel;
 
-            bool isFingerprint;
-            Exception joinErr;
-            ItemIDList initialIDL = ILParser.FromString(Settings.Get.InitialSearchPath, parent.Handle, out isFingerprint, out joinErr);
+            bool lastSlash;
+            Exception err;
+            ItemIDList initialIDL = ILParser.FromString(Settings.Get.InitialSearchPath, parent.Handle, out lastSlash, out err);
             // The saved start path is used only when it parses without error.
-            if (joinErr == null)
+            if (err == null)
                 f.SelectedIDList = initialIDL;
 
             if (f.ShowDialog(parent) != DialogResult.OK)
