@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 
 namespace BELLERO

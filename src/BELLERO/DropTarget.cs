@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 
